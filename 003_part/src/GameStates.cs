@@ -1,0 +1,19 @@
+using Boo.Lang;
+using UnityEngine;
+using System;
+using UnityScript.Lang;
+
+[Serializable]
+public class GameStates : MonoBehaviour
+{
+    /// <summary>
+    /// Empty Start and Update; the class keeps no state and does nothing each frame.
+    /// </summary>
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+    }
+}

@@ -1,0 +1,386 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// Drives an endless upward level. Hooks, big hooks, speed hooks, candies and mountain backdrops
+/// come from pools under "Tiles" and are moved into "GameTiles" while in play. They go back to
+/// their pool once they fall below the camera or the level is replayed.
+/// </summary>
+[Serializable]
+public class LevelGenerator : MonoBehaviour
+{
+	private Transform tk2dCam;
+
+	private GameObject tilePos;
+
+	public PlayerController playerController;
+
+	private GameObject collectedTiles;
+
+	private GameObject gameTiles;
+
+	private float startUpPosY;
+
+	private GameObject groundObj;
+
+	private float startGroundPosY;
+
+	private GameObject tmpTile;
+
+	private GameObject candy;
+
+	public bool inGame;
+
+	public Transform scene;
+
+	private string lastTile = "Hook";
+
+	private float outofbounceY;
+
+	private int nmHook;
+
+	private float radius = 1.2f;
+
+	private string quality = "x2";
+
+	public virtual void Awake()
+	{
+		quality = GetQuality();
+		// Picks one of the prefabs "Level1x4" to "Level5x4"; the int overload of Random.Range
+		// excludes 6.
+		string text = "Level" + Random.Range(1, 6) + "x4";
+		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load(text, typeof(GameObject)));
+		gameObject.transform.parent = scene;
+	}
+
+	public virtual void Start()
+	{
+		collectedTiles = GameObject.Find("Tiles");
+		gameTiles = GameObject.Find("GameTiles");
+		tk2dCam = Camera.main.transform;
+		playerController = (PlayerController)GameObject.Find("Player").GetComponent(typeof(PlayerController));
+		// Pool sizes are 8 hooks, 8 big hooks, 4 speed hooks, 4 candies and 2 mountains. Every
+		// later GetChild(0) draws from these pools, so a pool emptied faster than it refills will
+		// throw.
+		for (int i = 0; i < 8; i++)
+		{
+			GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Hook", typeof(GameObject)));
+			gameObject.name = "Hook " + "(" + i + ")";
+			gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
+			gameObject.transform.position = Vector2.zero;
+			GameObject gameObject2 = (GameObject)Object.Instantiate(Resources.Load("BigHook", typeof(GameObject)));
+			gameObject2.name = "BGHook " + "(" + i + ")";
+			gameObject2.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+			gameObject2.transform.position = Vector2.zero;
+		}
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject gameObject3 = (GameObject)Object.Instantiate(Resources.Load("GameMountains", typeof(GameObject)));
+			gameObject3.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+			gameObject3.transform.position = Vector2.zero;
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject gameObject4 = (GameObject)Object.Instantiate(Resources.Load("HighSpeedHook", typeof(GameObject)));
+			gameObject4.name = "SPHook " + "(" + i + ")";
+			gameObject4.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+			gameObject4.transform.position = Vector2.zero;
+			GameObject gameObject5 = (GameObject)Object.Instantiate(Resources.Load("Candy", typeof(GameObject)));
+			gameObject5.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+			gameObject5.transform.position = Vector2.zero;
+		}
+		tilePos = GameObject.Find("StartHook");
+		groundObj = GameObject.Find("GameMountains");
+		// Moving the pool root parks every pooled object at y = -30, far below the play area.
+		collectedTiles.transform.position = new Vector2(0f, -30f);
+		// tilePos must be set before fillScene, because each new tile is placed relative to the
+		// previous one.
+		startUpPosY = tilePos.transform.position.y;
+		fillScene();
+	}
+
+	public virtual string GetQuality()
+	{
+		int height = Screen.height;
+		return (height > 1000) ? "x4" : ((height < 720) ? "x1" : "x2");
+	}
+
+	public virtual IEnumerator Checkoutofbounce()
+	{
+		inGame = true;
+		while (inGame)
+		{
+			// A tile is recycled once it is more than 18 units below the camera.
+			outofbounceY = tk2dCam.position.y - 18f;
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform);
+			while (enumerator.MoveNext())
+			{
+				object value = enumerator.Current;
+				if (!(value is Transform))
+				{
+					value = RuntimeServices.Coerce(value, typeof(Transform));
+				}
+				Transform child = (Transform)value;
+				// Each layer number maps to one pool: 12 hooks, 13 mountains, 15 speed hooks, 16
+				// candies, 17 big hooks. Anything else is destroyed.
+				if (!(child.position.y >= outofbounceY))
+				{
+					int layer = child.gameObject.layer;
+					UnityRuntimeServices.Update(enumerator, child);
+					if (layer == 12)
+					{
+						child.gameObject.transform.position = collectedTiles.transform.FindChild("HookTiles").transform.position;
+						UnityRuntimeServices.Update(enumerator, child);
+						child.gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
+						UnityRuntimeServices.Update(enumerator, child);
+					}
+					else if (layer == 13)
+					{
+						child.gameObject.transform.position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
+						UnityRuntimeServices.Update(enumerator, child);
+						child.gameObject.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+						UnityRuntimeServices.Update(enumerator, child);
+						// Each recycled mountain is at once re-placed on top of the stack, so the
+						// two backdrops leapfrog each other.
+						addGround();
+					}
+					else if (layer == 15)
+					{
+						child.gameObject.transform.position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
+						UnityRuntimeServices.Update(enumerator, child);
+						child.gameObject.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+						UnityRuntimeServices.Update(enumerator, child);
+					}
+					else if (layer == 16)
+					{
+						child.gameObject.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
+						UnityRuntimeServices.Update(enumerator, child);
+						child.gameObject.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+						UnityRuntimeServices.Update(enumerator, child);
+					}
+					else if (layer == 17)
+					{
+						child.gameObject.transform.position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
+						UnityRuntimeServices.Update(enumerator, child);
+						child.gameObject.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+						UnityRuntimeServices.Update(enumerator, child);
+					}
+					else
+					{
+						Object.Destroy(child.gameObject);
+						UnityRuntimeServices.Update(enumerator, child);
+					}
+				}
+			}
+			// This refills at most one hook per pass, and a pass runs once a second.
+			if (gameTiles.transform.childCount < 10)
+			{
+				setTile("bghook");
+			}
+			// The pass interval is tied to how fast the camera can outrun the hooks it has.
+			yield return new WaitForSeconds(1f);
+		}
+	}
+
+	public virtual void fillScene()
+	{
+		// Seeds four big hooks and two mountain backdrops above the start.
+		for (int i = 0; i < 4; i++)
+		{
+			setTile("bghook");
+		}
+		for (int i = 0; i < 2; i++)
+		{
+			addGround();
+		}
+	}
+
+	public virtual void setTile(object type)
+	{
+		// The type passed in can be overridden by chance, depending on how many hooks have been
+		// placed so far.
+		if (nmHook > 20 && Random.Range(1, 2) == 1)
+		{
+			type = "bghook";
+			if (Random.Range(1, 8) == 1)
+			{
+				type = "speedHook";
+			}
+		}
+		if (nmHook < 20 && Random.Range(1, 8) == 1)
+		{
+			type = "hook";
+		}
+		object obj = type;
+		if (RuntimeServices.EqualityOperator(obj, "hook"))
+		{
+			tmpTile = collectedTiles.transform.FindChild("HookTiles").transform.GetChild(0).gameObject;
+			// The radius depends on the hook type and sets how far from the hook a candy is
+			// placed.
+			radius = 1.2f;
+		}
+		else if (RuntimeServices.EqualityOperator(obj, "bghook"))
+		{
+			tmpTile = collectedTiles.transform.FindChild("BigHookTiles").transform.GetChild(0).gameObject;
+			radius = 1.6f;
+		}
+		else if (RuntimeServices.EqualityOperator(obj, "speedHook"))
+		{
+			tmpTile = collectedTiles.transform.FindChild("SpeedHookTiles").transform.GetChild(0).gameObject;
+			radius = 0.9f;
+		}
+		tmpTile.transform.parent = gameTiles.transform;
+		// The next hook is 4.2 to 5 units above the previous one, with x drawn from -3 to 3.
+		tmpTile.transform.position = new Vector3(Random.Range(-3f, 3f), tilePos.transform.position.y + 3f + Random.Range(1.2f, 2f), 0f);
+		// A squared distance of 44 is about 6.6 units. For example, from x = -3 to x = 3 with a
+		// rise of 5, the squared distance is 36 + 25 = 61. The hook is then pulled 0.9 left and
+		// 0.9 down, back toward the previous hook.
+		if ((tilePos.transform.position - tmpTile.transform.position).sqrMagnitude > 44f)
+		{
+			if (tmpTile.transform.position.x > 0f)
+			{
+				Vector3 position = tmpTile.transform.position;
+				position.y = tmpTile.transform.position.y - 0.9f;
+				tmpTile.transform.position = position;
+				Vector3 position2 = tmpTile.transform.position;
+				position2.x = tmpTile.transform.position.x - 0.9f;
+				tmpTile.transform.position = position2;
+			}
+			else
+			{
+				Vector3 position3 = tmpTile.transform.position;
+				position3.x = tmpTile.transform.position.x + 0.7f;
+				tmpTile.transform.position = position3;
+				Vector3 position4 = tmpTile.transform.position;
+				position4.y = tmpTile.transform.position.y - 0.7f;
+				tmpTile.transform.position = position4;
+			}
+		}
+		// A candy is never placed beside the very first hook. Otherwise the chance is one in
+		// three.
+		if (Random.Range(1, 4) == 1 && nmHook > 0)
+		{
+			candy = collectedTiles.transform.FindChild("CandyTiles").transform.GetChild(0).gameObject;
+			candy.transform.parent = gameTiles.transform;
+			candy.transform.position = RandomCircle(tmpTile.transform.position, radius);
+		}
+		// The new hook becomes the anchor for the next placement.
+		tilePos = tmpTile;
+		lastTile = (string)type;
+		nmHook++;
+	}
+
+	public virtual void addGround()
+	{
+		tmpTile = collectedTiles.transform.FindChild("GoraTiles").transform.GetChild(0).gameObject;
+		tmpTile.transform.parent = gameTiles.transform;
+		// Mountain backdrops are stacked 14.3 units apart. For example, 0, 14.3, 28.6 and so on.
+		tmpTile.transform.position = new Vector3(0f, groundObj.transform.position.y + 14.3f, 0f);
+		groundObj = tmpTile;
+	}
+
+	public virtual Vector3 RandomCircle(Vector3 center, float radius)
+	{
+		// The angle is measured from +y, so 90 degrees gives center + (r, 0) and 0 degrees gives
+		// center + (0, r).
+		float value = Random.value * 360f;
+		return new Vector3
+		{
+			x = center.x + radius * Mathf.Sin(value * ((float)Math.PI / 180f)),
+			y = center.y + radius * Mathf.Cos(value * ((float)Math.PI / 180f)),
+			z = center.z
+		};
+	}
+
+	/// <summary>
+	/// Returns a candy to its pool, in the same way the out-of-bounds pass does.
+	/// </summary>
+	public virtual void CandyTiles(GameObject candyObj)
+	{
+		candyObj.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
+		candyObj.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+	}
+
+	public virtual void replayLevel()
+	{
+		tk2dCam.position = new Vector3(0f, 0f, -12f);
+		int num = 0;
+		// Children are copied first because reparenting them moves them out of gameTiles, which
+		// would disturb enumeration over that same list.
+		Transform[] array = new Transform[gameTiles.transform.childCount];
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform);
+		while (enumerator.MoveNext())
+		{
+			object current = enumerator.Current;
+			if (!(current is Transform))
+			{
+				current = RuntimeServices.Coerce(current, typeof(Transform));
+			}
+			Transform transform = (Transform)current;
+			array[num] = transform.gameObject.transform;
+			UnityRuntimeServices.Update(enumerator, transform);
+			num++;
+		}
+		for (int i = 0; i < array.Length; i++)
+		{
+			int layer = array[i].gameObject.layer;
+			if (layer == 12)
+			{
+				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("HookTiles").transform.position;
+				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
+			}
+			else if (layer == 13)
+			{
+				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
+				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+			}
+			else if (layer == 15)
+			{
+				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
+				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+			}
+			else if (layer == 16)
+			{
+				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
+				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+			}
+			else if (layer == 17)
+			{
+				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
+				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+			}
+		}
+		// DestroyImmediate takes the old level out now, so the new one becomes child 0 when the
+		// next replay runs.
+		Object.DestroyImmediate(scene.GetChild(0).gameObject);
+		string text = "Level" + Random.Range(1, 6) + "x4";
+		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load(text, typeof(GameObject)));
+		gameObject.transform.parent = scene;
+		// Frees the prefab assets of the level that was just destroyed.
+		Resources.UnloadUnusedAssets();
+		Vector2 vector = new Vector2(Random.Range(-3f, 3f), -3.1f);
+		// The start hook and the first mountain are found by name. Both must still exist and be
+		// active.
+		tmpTile = GameObject.Find("StartHook");
+		tmpTile.transform.parent = gameTiles.transform;
+		tmpTile.transform.position = vector;
+		tilePos = tmpTile;
+		tmpTile = GameObject.Find("GameMountains");
+		tmpTile.transform.parent = gameTiles.transform;
+		tmpTile.transform.position = Vector2.zero;
+		groundObj = tmpTile;
+		// The player starts 1.3 units below the start hook, at the same x.
+		playerController.transform.position = new Vector2(vector.x, vector.y - 1.3f);
+		// Resetting the count brings back the early-game odds used in setTile.
+		nmHook = 0;
+		fillScene();
+		// This starts a new out-of-bounds loop. Stop any previous one first, or two loops will
+		// run.
+		StartCoroutine(Checkoutofbounce());
+	}
+}
