@@ -25,9 +25,9 @@ public void ShowLeaderboard()
 	}
 	else
 	{
-			Social.ReportScore (PlayerPrefs.GetInt("Score"), "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
+			Social.ReportScore (PlayerPrefs.GetInt("Score"), SyriVio.Score.leaderboard_high_scores, (bool success) =>
 			{
-				GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+				GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI(SyriVio.Score.leaderboard_high_scores);
 			});
 	}
 }
@@ -35,9 +35,9 @@ public void ShowLeaderboard()
 	{
 			yield return new WaitForEndOfFrame();
 
-			Social.ReportScore (PlayerPrefs.GetInt("Score"), "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
+			Social.ReportScore (PlayerPrefs.GetInt("Score"), SyriVio.Score.leaderboard_high_scores, (bool success) =>
 			{
-				GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+				GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI(SyriVio.Score.leaderboard_high_scores);
 			});
 	}
 }

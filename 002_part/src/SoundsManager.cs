@@ -4,6 +4,10 @@ using System;
 [Serializable]
 public partial class SoundsManager : MonoBehaviour
 {
+    AudioSource _source;
+    public AudioClip soundClip;
+    public AudioClip clickSound;
+
     public virtual void Start()
     {
         // Adds a new AudioSource each call, so calling Start again stacks sources.
