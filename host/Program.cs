@@ -16,6 +16,8 @@ public static class Host
 		Build();
 		Console.WriteLine(Status());
 		for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";) Console.WriteLine(Do(line));
+		// The engine writes the preferences when the application quits.
+		PlayerPrefs.Save();
 	}
 
 	static GameObject Make(string name, GameObject parent = null, float x = 0f, float y = 0f, string tag = "Untagged", int layer = 0)

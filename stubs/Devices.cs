@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's input, saved preferences, assets and output devices. Input comes
-// from the host; preferences live in a plain text file in the working folder; output devices
-// print one line each; art and sound are blank placeholders.
+// from the host; preferences live in a plain text file in the working folder, written on Save and
+// when the host quits; output devices print one line each; art and sound are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,19 +48,11 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-		public static void SetInt(string key, int value)
-		{
-			Values[key] = value;
-			Save();
-		}
+		public static void SetInt(string key, int value) { Values[key] = value; }
 
 		public static void Save() { File.WriteAllLines(path, Values.Select(p => p.Key + "=" + p.Value)); }
 
-		public static void DeleteAll()
-		{
-			values = new Dictionary<string, int>();
-			Save();
-		}
+		public static void DeleteAll() { values = new Dictionary<string, int>(); }
 	}
 
 	// Assets by path, as under a Unity project's Resources folder; the host adds them.
