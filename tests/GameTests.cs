@@ -265,7 +265,8 @@ public class GameTests
 			tile.parent = gameTiles;
 			tile.position = new Vector3(0f, -20f, 0f);
 		}
-		Do("click LoadLevel", "wait 3");
+		// LoadLevel runs the first pass at once; tiles side by side must all go in that one pass.
+		Do("click LoadLevel");
 		Assert.Equal(new[] { "HookTiles", "BigHookTiles", "SpeedHookTiles", "CandyTiles" }, tiles.Select(t => t.parent.name));
 		Assert.Equal(42.9, Math.Round(mountain.position.y, 1));
 		Assert.False(junk);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
@@ -117,7 +118,8 @@ public class LevelGenerator : MonoBehaviour
 		{
 			// A tile is recycled once it is more than 18 units below the camera.
 			outofbounceY = tk2dCam.position.y - 18f;
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform);
+			// A copy of the children, as reparenting one moves the rest up and the next would be skipped.
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform.Cast<Transform>().ToArray());
 			while (enumerator.MoveNext())
 			{
 				object value = enumerator.Current;
