@@ -1,7 +1,5 @@
-using Boo.Lang;
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 
 [Serializable]
 public class Cam : MonoBehaviour

@@ -1,9 +1,7 @@
-using Boo.Lang;
 using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
 
 [Serializable]
 public class GUIManager : MonoBehaviour

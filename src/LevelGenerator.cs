@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -119,34 +117,22 @@ public class LevelGenerator : MonoBehaviour
 			// A tile is recycled once it is more than 18 units below the camera.
 			outofbounceY = tk2dCam.position.y - 18f;
 			// A copy of the children, as reparenting one moves the rest up and the next would be skipped.
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform.Cast<Transform>().ToArray());
-			while (enumerator.MoveNext())
+			foreach (Transform child in gameTiles.transform.Cast<Transform>().ToArray())
 			{
-				object value = enumerator.Current;
-				if (!(value is Transform))
-				{
-					value = RuntimeServices.Coerce(value, typeof(Transform));
-				}
-				Transform child = (Transform)value;
 				// Each layer number maps to one pool: 12 hooks, 13 mountains, 15 speed hooks, 16
 				// candies, 17 big hooks. Anything else is destroyed.
 				if (!(child.position.y >= outofbounceY))
 				{
 					int layer = child.gameObject.layer;
-					UnityRuntimeServices.Update(enumerator, child);
 					if (layer == 12)
 					{
 						child.gameObject.transform.position = collectedTiles.transform.FindChild("HookTiles").transform.position;
-						UnityRuntimeServices.Update(enumerator, child);
 						child.gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
-						UnityRuntimeServices.Update(enumerator, child);
 					}
 					else if (layer == 13)
 					{
 						child.gameObject.transform.position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
-						UnityRuntimeServices.Update(enumerator, child);
 						child.gameObject.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
-						UnityRuntimeServices.Update(enumerator, child);
 						// Each recycled mountain is at once re-placed on top of the stack, so the
 						// two backdrops leapfrog each other.
 						addGround();
@@ -154,28 +140,21 @@ public class LevelGenerator : MonoBehaviour
 					else if (layer == 15)
 					{
 						child.gameObject.transform.position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
-						UnityRuntimeServices.Update(enumerator, child);
 						child.gameObject.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
-						UnityRuntimeServices.Update(enumerator, child);
 					}
 					else if (layer == 16)
 					{
 						child.gameObject.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
-						UnityRuntimeServices.Update(enumerator, child);
 						child.gameObject.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
-						UnityRuntimeServices.Update(enumerator, child);
 					}
 					else if (layer == 17)
 					{
 						child.gameObject.transform.position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
-						UnityRuntimeServices.Update(enumerator, child);
 						child.gameObject.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
-						UnityRuntimeServices.Update(enumerator, child);
 					}
 					else
 					{
 						Object.Destroy(child.gameObject);
-						UnityRuntimeServices.Update(enumerator, child);
 					}
 				}
 			}
@@ -202,7 +181,7 @@ public class LevelGenerator : MonoBehaviour
 		}
 	}
 
-	public virtual void setTile(object type)
+	public virtual void setTile(string type)
 	{
 		// The type passed in can be overridden by chance, depending on how many hooks have been
 		// placed so far.
@@ -218,20 +197,19 @@ public class LevelGenerator : MonoBehaviour
 		{
 			type = "hook";
 		}
-		object obj = type;
-		if (RuntimeServices.EqualityOperator(obj, "hook"))
+		if (type == "hook")
 		{
 			tmpTile = collectedTiles.transform.FindChild("HookTiles").transform.GetChild(0).gameObject;
 			// The radius depends on the hook type and sets how far from the hook a candy is
 			// placed.
 			radius = 1.2f;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, "bghook"))
+		else if (type == "bghook")
 		{
 			tmpTile = collectedTiles.transform.FindChild("BigHookTiles").transform.GetChild(0).gameObject;
 			radius = 1.6f;
 		}
-		else if (RuntimeServices.EqualityOperator(obj, "speedHook"))
+		else if (type == "speedHook")
 		{
 			tmpTile = collectedTiles.transform.FindChild("SpeedHookTiles").transform.GetChild(0).gameObject;
 			radius = 0.9f;
@@ -273,7 +251,7 @@ public class LevelGenerator : MonoBehaviour
 		}
 		// The new hook becomes the anchor for the next placement.
 		tilePos = tmpTile;
-		lastTile = (string)type;
+		lastTile = type;
 		nmHook++;
 	}
 
@@ -315,17 +293,9 @@ public class LevelGenerator : MonoBehaviour
 		// Children are copied first because reparenting them moves them out of gameTiles, which
 		// would disturb enumeration over that same list.
 		Transform[] array = new Transform[gameTiles.transform.childCount];
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(gameTiles.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in gameTiles.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
-			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			Transform transform = (Transform)current;
-			array[num] = transform.gameObject.transform;
-			UnityRuntimeServices.Update(enumerator, transform);
+			array[num] = child;
 			num++;
 		}
 		for (int i = 0; i < array.Length; i++)
