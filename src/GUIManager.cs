@@ -35,13 +35,13 @@ public class GUIManager : MonoBehaviour
     {
         // Finds its collaborators by object name and component, so a renamed "Sounds" or "Player"
         // object fails here.
-        this.setSound = (SoundsManager)GameObject.Find("Sounds").GetComponent(typeof(SoundsManager));
-        this.ads = (UnityADS)this.GetComponent("UnityADS");
-        this.share = (Share)this.GetComponent("Share");
-        this.levelGenerator = (LevelGenerator)Camera.main.GetComponent(typeof(LevelGenerator));
+        this.setSound = GameObject.Find("Sounds").GetComponent<SoundsManager>();
+        this.ads = this.GetComponent<UnityADS>();
+        this.share = this.GetComponent<Share>();
+        this.levelGenerator = Camera.main.GetComponent<LevelGenerator>();
         this.menuAlpha = this.menu.GetComponent<UIPanel>();
-        this.playerController = (PlayerController)GameObject.Find("Player").GetComponent(typeof(PlayerController));
-        this.cameraMain = (Cam)Camera.main.GetComponent(typeof(Cam));
+        this.playerController = GameObject.Find("Player").GetComponent<PlayerController>();
+        this.cameraMain = Camera.main.GetComponent<Cam>();
         this.candy.text = PlayerPrefs.GetInt("Candy").ToString("0");
         if (!PlayerPrefs.HasKey("Score")) {
             PlayerPrefs.SetInt("Score", 0);

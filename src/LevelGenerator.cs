@@ -62,7 +62,7 @@ public class LevelGenerator : MonoBehaviour
 		collectedTiles = GameObject.Find("Tiles");
 		gameTiles = GameObject.Find("GameTiles");
 		tk2dCam = Camera.main.transform;
-		playerController = (PlayerController)GameObject.Find("Player").GetComponent(typeof(PlayerController));
+		playerController = GameObject.Find("Player").GetComponent<PlayerController>();
 		// Pool sizes are 8 hooks, 8 big hooks, 4 speed hooks, 4 candies and 2 mountains. Every
 		// later GetChild(0) draws from these pools, so a pool emptied faster than it refills will
 		// throw.

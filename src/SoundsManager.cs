@@ -11,7 +11,7 @@ public partial class SoundsManager : MonoBehaviour
     public virtual void Start()
     {
         // Adds a new AudioSource each call, so calling Start again stacks sources.
-        this._source = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+        this._source = this.gameObject.AddComponent<AudioSource>();
         this._source.loop = true;
         this._source.clip = this.soundClip;
         this._source.volume = 0.3f;
@@ -23,7 +23,7 @@ public partial class SoundsManager : MonoBehaviour
         GameObject tempGO = new GameObject("TempAudio");
         // Vector2 converts with z set to 0.
         tempGO.transform.position = Location;
-        AudioSource aSource = tempGO.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = tempGO.AddComponent<AudioSource>();
         aSource.clip = Sfx;
         aSource.volume = 0.2f;
         aSource.Play();
@@ -35,7 +35,7 @@ public partial class SoundsManager : MonoBehaviour
     public virtual void ClickSound()
     {
         GameObject tempGO = new GameObject("TempAudio");
-        AudioSource aSource = tempGO.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = tempGO.AddComponent<AudioSource>();
         aSource.clip = this.clickSound;
         aSource.volume = 0.2f;
         aSource.Play();

@@ -119,10 +119,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-		public Component GetComponent(string type) { return gameObject.components.FirstOrDefault(c => c.GetType().Name == type); }
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
