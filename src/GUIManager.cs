@@ -122,10 +122,9 @@ public class GUIManager : MonoBehaviour
     /// </summary>
     public virtual IEnumerator FadingCamera()
     {
-        int newCurrentScore = 0;
         while (this.fadingCameraAlpha.alpha < 1) yield return null;
         TweenAlpha.Begin(this.fadingCamera, 0.6f, 0);
-        this.currentScore = newCurrentScore;
+        this.currentScore = 0;
         this.score.text = this.currentScore.ToString("0");
         this.playerController.addJointStart();
         this.levelGenerator.replayLevel();

@@ -69,11 +69,11 @@ public class LevelGenerator : MonoBehaviour
 		for (int i = 0; i < 8; i++)
 		{
 			GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Hook", typeof(GameObject)));
-			gameObject.name = "Hook " + "(" + i + ")";
+			gameObject.name = "Hook (" + i + ")";
 			gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
 			gameObject.transform.position = Vector2.zero;
 			GameObject gameObject2 = (GameObject)Object.Instantiate(Resources.Load("BigHook", typeof(GameObject)));
-			gameObject2.name = "BGHook " + "(" + i + ")";
+			gameObject2.name = "BGHook (" + i + ")";
 			gameObject2.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
 			gameObject2.transform.position = Vector2.zero;
 		}
@@ -86,7 +86,7 @@ public class LevelGenerator : MonoBehaviour
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject gameObject4 = (GameObject)Object.Instantiate(Resources.Load("HighSpeedHook", typeof(GameObject)));
-			gameObject4.name = "SPHook " + "(" + i + ")";
+			gameObject4.name = "SPHook (" + i + ")";
 			gameObject4.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
 			gameObject4.transform.position = Vector2.zero;
 			GameObject gameObject5 = (GameObject)Object.Instantiate(Resources.Load("Candy", typeof(GameObject)));
@@ -225,20 +225,16 @@ public class LevelGenerator : MonoBehaviour
 			if (tmpTile.transform.position.x > 0f)
 			{
 				Vector3 position = tmpTile.transform.position;
-				position.y = tmpTile.transform.position.y - 0.9f;
+				position.y -= 0.9f;
+				position.x -= 0.9f;
 				tmpTile.transform.position = position;
-				Vector3 position2 = tmpTile.transform.position;
-				position2.x = tmpTile.transform.position.x - 0.9f;
-				tmpTile.transform.position = position2;
 			}
 			else
 			{
-				Vector3 position3 = tmpTile.transform.position;
-				position3.x = tmpTile.transform.position.x + 0.7f;
-				tmpTile.transform.position = position3;
-				Vector3 position4 = tmpTile.transform.position;
-				position4.y = tmpTile.transform.position.y - 0.7f;
-				tmpTile.transform.position = position4;
+				Vector3 position = tmpTile.transform.position;
+				position.x += 0.7f;
+				position.y -= 0.7f;
+				tmpTile.transform.position = position;
 			}
 		}
 		// A candy is never placed beside the very first hook. Otherwise the chance is one in
@@ -271,8 +267,8 @@ public class LevelGenerator : MonoBehaviour
 		float value = Random.value * 360f;
 		return new Vector3
 		{
-			x = center.x + radius * Mathf.Sin(value * ((float)Math.PI / 180f)),
-			y = center.y + radius * Mathf.Cos(value * ((float)Math.PI / 180f)),
+			x = center.x + radius * Mathf.Sin(value * Mathf.Deg2Rad),
+			y = center.y + radius * Mathf.Cos(value * Mathf.Deg2Rad),
 			z = center.z
 		};
 	}

@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour
 		// stays in the 2D plane.
 		if (!replayMenu)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(transform.position - objectIsFound.transform.position, new Vector3(0f, 0f, 1f));
+			Quaternion quaternion = Quaternion.LookRotation(transform.position - objectIsFound.transform.position, Vector3.forward);
 			quaternion.x = 0;
 			quaternion.y = 0;
 			transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.fixedDeltaTime * 24);

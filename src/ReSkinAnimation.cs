@@ -26,7 +26,7 @@ public class ReSkinAnimation : MonoBehaviour {
 		// Reapplied every frame: each child sprite is swapped for the same-named sprite under
 		// Resources/Characters/Player<Skin>, e.g. Skin 3 loads Characters/Player3. Sprites with no
 		// match keep their current image.
-		Sprite[] allSprites = Resources.LoadAll<Sprite>("Characters/" + "Player" + PlayerPrefs.GetInt("Skin"));
+		Sprite[] allSprites = Resources.LoadAll<Sprite>("Characters/Player" + PlayerPrefs.GetInt("Skin"));
 		foreach (SpriteRenderer _sprite in this.GetComponentsInChildren<SpriteRenderer>()) {
 			string _spriteName = _sprite.sprite.name;
 			Sprite targetSprite = Array.Find(allSprites, item => item.name == _spriteName);
@@ -168,7 +168,7 @@ public class ReSkinAnimation : MonoBehaviour {
 			// Covers skins 2 to 8 only. Each owned skin's button is found by the name "Player<i>",
 			// and GameObject.Find only returns active objects.
 			for (int i = 2; i < 9; i++) {
-				reSkinMenu.transform.DOLocalMove(new Vector3(0,0,0), 0.5f);
+				reSkinMenu.transform.DOLocalMove(Vector3.zero, 0.5f);
 				if (PlayerPrefs.GetInt("Player" + i) == 1)
 				{
 					GameObject player = GameObject.Find("Player" + i);

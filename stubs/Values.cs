@@ -44,6 +44,8 @@ namespace UnityEngine
 
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 
 		public Vector3 normalized { get { return this * (1f / (float)Math.Sqrt(sqrMagnitude)); } }
@@ -125,6 +127,8 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 
 		public static float Cos(float f) { return (float)Math.Cos(f); }
+
+		public const float Deg2Rad = (float)Math.PI / 180f;
 	}
 
 	public static class Random
