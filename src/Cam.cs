@@ -65,15 +65,15 @@ public class Cam : MonoBehaviour
         // and previous target unchanged.
         if (targetY >= 0) {
             if (targetY > 0) {
-                float diffirent = this.targetY - this.previousTargetY;
+                float difference = this.targetY - this.previousTargetY;
                 for (int y = 0; y < backgrounds.Length; y++)
                 {
-                    float newposition = diffirent + backgrounds[y].position.y;
+                    float newposition = difference + backgrounds[y].position.y;
                     // Besides following the camera's step, each layer drifts upward by deltaTime /
                     // z / 20, e.g. 0.016 / 10 / 20 = 0.00008 for a layer at z = 10.
-                    float MoveX = newposition + Time.deltaTime / this.parallaxScales[y] / 20f;
+                    float driftedY = newposition + Time.deltaTime / this.parallaxScales[y] / 20f;
                     Vector3 backgroundPosition = this.backgrounds[y].position;
-                    backgroundPosition.y = MoveX;
+                    backgroundPosition.y = driftedY;
                     this.backgrounds[y].position = backgroundPosition;
                 }
             }

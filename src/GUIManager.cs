@@ -69,7 +69,7 @@ public class GUIManager : MonoBehaviour
         this.StartCoroutine(this.alphaIsNull());
         this.ScoreHud.SetActive(true);
         this.playerController.inGame = true;
-        StartCoroutine(this.levelGenerator.Checkoutofbounce());
+        StartCoroutine(this.levelGenerator.CheckOutOfBounds());
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ public class LevelGenerator : MonoBehaviour
 
 	private string lastTile = "Hook";
 
-	private float outofbounceY;
+	private float outOfBoundsY;
 
 	private int nmHook;
 
@@ -52,9 +52,9 @@ public class LevelGenerator : MonoBehaviour
 		quality = GetQuality();
 		// Picks one of the prefabs "Level1x4" to "Level5x4"; the int overload of Random.Range
 		// excludes 6.
-		string text = "Level" + Random.Range(1, 6) + "x4";
-		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load(text, typeof(GameObject)));
-		gameObject.transform.parent = scene;
+		string levelName = "Level" + Random.Range(1, 6) + "x4";
+		GameObject level = (GameObject)Object.Instantiate(Resources.Load(levelName, typeof(GameObject)));
+		level.transform.parent = scene;
 	}
 
 	public virtual void Start()
@@ -68,30 +68,30 @@ public class LevelGenerator : MonoBehaviour
 		// throw.
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Hook", typeof(GameObject)));
-			gameObject.name = "Hook (" + i + ")";
-			gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
-			gameObject.transform.position = Vector2.zero;
-			GameObject gameObject2 = (GameObject)Object.Instantiate(Resources.Load("BigHook", typeof(GameObject)));
-			gameObject2.name = "BGHook (" + i + ")";
-			gameObject2.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
-			gameObject2.transform.position = Vector2.zero;
+			GameObject hook = (GameObject)Object.Instantiate(Resources.Load("Hook", typeof(GameObject)));
+			hook.name = "Hook (" + i + ")";
+			hook.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
+			hook.transform.position = Vector2.zero;
+			GameObject bigHook = (GameObject)Object.Instantiate(Resources.Load("BigHook", typeof(GameObject)));
+			bigHook.name = "BGHook (" + i + ")";
+			bigHook.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+			bigHook.transform.position = Vector2.zero;
 		}
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject gameObject3 = (GameObject)Object.Instantiate(Resources.Load("GameMountains", typeof(GameObject)));
-			gameObject3.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
-			gameObject3.transform.position = Vector2.zero;
+			GameObject mountain = (GameObject)Object.Instantiate(Resources.Load("GameMountains", typeof(GameObject)));
+			mountain.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+			mountain.transform.position = Vector2.zero;
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject gameObject4 = (GameObject)Object.Instantiate(Resources.Load("HighSpeedHook", typeof(GameObject)));
-			gameObject4.name = "SPHook (" + i + ")";
-			gameObject4.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
-			gameObject4.transform.position = Vector2.zero;
-			GameObject gameObject5 = (GameObject)Object.Instantiate(Resources.Load("Candy", typeof(GameObject)));
-			gameObject5.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
-			gameObject5.transform.position = Vector2.zero;
+			GameObject speedHook = (GameObject)Object.Instantiate(Resources.Load("HighSpeedHook", typeof(GameObject)));
+			speedHook.name = "SPHook (" + i + ")";
+			speedHook.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+			speedHook.transform.position = Vector2.zero;
+			GameObject candyTile = (GameObject)Object.Instantiate(Resources.Load("Candy", typeof(GameObject)));
+			candyTile.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+			candyTile.transform.position = Vector2.zero;
 		}
 		tilePos = GameObject.Find("StartHook");
 		groundObj = GameObject.Find("GameMountains");
@@ -109,19 +109,19 @@ public class LevelGenerator : MonoBehaviour
 		return (height > 1000) ? "x4" : ((height < 720) ? "x1" : "x2");
 	}
 
-	public virtual IEnumerator Checkoutofbounce()
+	public virtual IEnumerator CheckOutOfBounds()
 	{
 		inGame = true;
 		while (inGame)
 		{
 			// A tile is recycled once it is more than 18 units below the camera.
-			outofbounceY = tk2dCam.position.y - 18f;
+			outOfBoundsY = tk2dCam.position.y - 18f;
 			// A copy of the children, as reparenting one moves the rest up and the next would be skipped.
 			foreach (Transform child in gameTiles.transform.Cast<Transform>().ToArray())
 			{
 				// Each layer number maps to one pool: 12 hooks, 13 mountains, 15 speed hooks, 16
 				// candies, 17 big hooks. Anything else is destroyed.
-				if (!(child.position.y >= outofbounceY))
+				if (!(child.position.y >= outOfBoundsY))
 				{
 					int layer = child.gameObject.layer;
 					if (layer == 12)
@@ -285,70 +285,70 @@ public class LevelGenerator : MonoBehaviour
 	public virtual void replayLevel()
 	{
 		tk2dCam.position = new Vector3(0f, 0f, -12f);
-		int num = 0;
+		int count = 0;
 		// Children are copied first because reparenting them moves them out of gameTiles, which
 		// would disturb enumeration over that same list.
-		Transform[] array = new Transform[gameTiles.transform.childCount];
+		Transform[] tiles = new Transform[gameTiles.transform.childCount];
 		foreach (Transform child in gameTiles.transform)
 		{
-			array[num] = child;
-			num++;
+			tiles[count] = child;
+			count++;
 		}
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < tiles.Length; i++)
 		{
-			int layer = array[i].gameObject.layer;
+			int layer = tiles[i].gameObject.layer;
 			if (layer == 12)
 			{
-				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("HookTiles").transform.position;
-				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
+				tiles[i].position = collectedTiles.transform.FindChild("HookTiles").transform.position;
+				tiles[i].parent = collectedTiles.transform.FindChild("HookTiles").transform;
 			}
 			else if (layer == 13)
 			{
-				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
-				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+				tiles[i].position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
+				tiles[i].parent = collectedTiles.transform.FindChild("GoraTiles").transform;
 			}
 			else if (layer == 15)
 			{
-				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
-				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+				tiles[i].position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
+				tiles[i].parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
 			}
 			else if (layer == 16)
 			{
-				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
-				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+				tiles[i].position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
+				tiles[i].parent = collectedTiles.transform.FindChild("CandyTiles").transform;
 			}
 			else if (layer == 17)
 			{
-				array[i].gameObject.transform.position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
-				array[i].gameObject.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+				tiles[i].position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
+				tiles[i].parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
 			}
 		}
 		// DestroyImmediate takes the old level out now, so the new one becomes child 0 when the
 		// next replay runs.
 		Object.DestroyImmediate(scene.GetChild(0).gameObject);
-		string text = "Level" + Random.Range(1, 6) + "x4";
-		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load(text, typeof(GameObject)));
-		gameObject.transform.parent = scene;
+		string levelName = "Level" + Random.Range(1, 6) + "x4";
+		GameObject level = (GameObject)Object.Instantiate(Resources.Load(levelName, typeof(GameObject)));
+		level.transform.parent = scene;
 		// Frees the prefab assets of the level that was just destroyed.
 		Resources.UnloadUnusedAssets();
-		Vector2 vector = new Vector2(Random.Range(-3f, 3f), -3.1f);
+		Vector2 startHookPosition = new Vector2(Random.Range(-3f, 3f), -3.1f);
 		// The start hook and the first mountain are found by name. Both must still exist and be
 		// active.
 		tmpTile = GameObject.Find("StartHook");
 		tmpTile.transform.parent = gameTiles.transform;
-		tmpTile.transform.position = vector;
+		tmpTile.transform.position = startHookPosition;
 		tilePos = tmpTile;
 		tmpTile = GameObject.Find("GameMountains");
 		tmpTile.transform.parent = gameTiles.transform;
 		tmpTile.transform.position = Vector2.zero;
 		groundObj = tmpTile;
 		// The player starts 1.3 units below the start hook, at the same x.
-		playerController.transform.position = new Vector2(vector.x, vector.y - 1.3f);
+		playerController.transform.position = new Vector2(startHookPosition.x, startHookPosition.y - 1.3f);
 		// Resetting the count brings back the early-game odds used in setTile.
 		nmHook = 0;
 		fillScene();
 		// This starts a new out-of-bounds loop. Stop any previous one first, or two loops will
 		// run.
-		StartCoroutine(Checkoutofbounce());
+		StartCoroutine(CheckOutOfBounds());
 	}
 }

@@ -8,7 +8,7 @@ public class NewController : MonoBehaviour
 	/// <summary>
 	/// This is the first child of "Player", the point the rod aims at.
 	/// </summary>
-	private Transform objectIsFound;
+	private Transform ropeEnd;
 
 	public bool jointPlayer = true;
 
@@ -16,7 +16,7 @@ public class NewController : MonoBehaviour
 
 	public virtual void Start()
 	{
-		objectIsFound = GameObject.Find("Player").transform.GetChild(0).transform;
+		ropeEnd = GameObject.Find("Player").transform.GetChild(0);
 		palka = transform.GetChild(0).transform;
 	}
 
@@ -28,7 +28,7 @@ public class NewController : MonoBehaviour
 	public virtual void FixedUpdate()
 	{
 		// LookRotation with forward as up makes the rod point away from the player.
-		Quaternion quaternion = Quaternion.LookRotation(palka.position - objectIsFound.position, Vector3.forward);
+		Quaternion quaternion = Quaternion.LookRotation(palka.position - ropeEnd.position, Vector3.forward);
 		// Zeroing x and y leaves a rotation about z only, so the rod turns in the 2D plane.
 		quaternion.x = 0f;
 		quaternion.y = 0f;
@@ -42,7 +42,7 @@ public class NewController : MonoBehaviour
 		// The loop runs until jointPlayer is set false elsewhere, and then hides the rod.
 		while (jointPlayer)
 		{
-			Quaternion newRotation = Quaternion.LookRotation(palka.position - objectIsFound.position, Vector3.forward);
+			Quaternion newRotation = Quaternion.LookRotation(palka.position - ropeEnd.position, Vector3.forward);
 			newRotation.x = 0f;
 			newRotation.y = 0f;
 			palka.localRotation = newRotation;
