@@ -299,28 +299,28 @@ public class LevelGenerator : MonoBehaviour
 			int layer = tiles[i].gameObject.layer;
 			if (layer == 12)
 			{
-				tiles[i].position = collectedTiles.transform.FindChild("HookTiles").transform.position;
-				tiles[i].parent = collectedTiles.transform.FindChild("HookTiles").transform;
+				tiles[i].gameObject.transform.position = collectedTiles.transform.FindChild("HookTiles").transform.position;
+				tiles[i].gameObject.transform.parent = collectedTiles.transform.FindChild("HookTiles").transform;
 			}
 			else if (layer == 13)
 			{
-				tiles[i].position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
-				tiles[i].parent = collectedTiles.transform.FindChild("GoraTiles").transform;
+				tiles[i].gameObject.transform.position = collectedTiles.transform.FindChild("GoraTiles").transform.position;
+				tiles[i].gameObject.transform.parent = collectedTiles.transform.FindChild("GoraTiles").transform;
 			}
 			else if (layer == 15)
 			{
-				tiles[i].position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
-				tiles[i].parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
+				tiles[i].gameObject.transform.position = collectedTiles.transform.FindChild("SpeedHookTiles").transform.position;
+				tiles[i].gameObject.transform.parent = collectedTiles.transform.FindChild("SpeedHookTiles").transform;
 			}
 			else if (layer == 16)
 			{
-				tiles[i].position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
-				tiles[i].parent = collectedTiles.transform.FindChild("CandyTiles").transform;
+				tiles[i].gameObject.transform.position = collectedTiles.transform.FindChild("CandyTiles").transform.position;
+				tiles[i].gameObject.transform.parent = collectedTiles.transform.FindChild("CandyTiles").transform;
 			}
 			else if (layer == 17)
 			{
-				tiles[i].position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
-				tiles[i].parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
+				tiles[i].gameObject.transform.position = collectedTiles.transform.FindChild("BigHookTiles").transform.position;
+				tiles[i].gameObject.transform.parent = collectedTiles.transform.FindChild("BigHookTiles").transform;
 			}
 		}
 		// DestroyImmediate takes the old level out now, so the new one becomes child 0 when the

@@ -16,7 +16,7 @@ public class NewController : MonoBehaviour
 
 	public virtual void Start()
 	{
-		ropeEnd = GameObject.Find("Player").transform.GetChild(0);
+		ropeEnd = GameObject.Find("Player").transform.GetChild(0).transform;
 		palka = transform.GetChild(0).transform;
 	}
 
